@@ -36,12 +36,12 @@ public class ScrollScript : MonoBehaviour
             {
                 if (Input.touchCount > 0)
                 {
-                    UnityEngine.Touch t = Input.touches[0];
-                    if (t.phase == TouchPhase.Moved)
+                    UnityEngine.Touch touch = Input.touches[0];
+                    if (touch.phase == TouchPhase.Moved)
                     {
                         // A touch move under 15 pixels is ignored, and any larger move in either
                         // direction pages one screen.
-                        deltaMove = t.deltaPosition.x; // PIXELS of movement in the touch
+                        deltaMove = touch.deltaPosition.x; // PIXELS of movement in the touch
                         if (Mathf.Abs(deltaMove) < 15.0f)
                         {
                             deltaMove = 0.0f;
