@@ -25,6 +25,9 @@ public class FitnessAPI : MonoBehaviour {
     }
 
     public static void scheduleLocalNotification(double sinceNow, string message) {
+        if (jc != null) {
+            jc.CallStatic ("scheduleLocalNotification", sinceNow, message);
+        }
     }
     /// <summary>
     /// Seconds since the Unix epoch in UTC, with a fraction, in the same unit getSteps expects.

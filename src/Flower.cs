@@ -109,8 +109,8 @@ public class Flower : MonoBehaviour {
 		// the current stage is not carried over.
 		while(secondsSpentInStage > flowerStages[data.currentStage].stageTime)
 		{
-			Stage++;
             secondsSpentInStage -= flowerStages[data.currentStage].stageTime;
+			Stage++;
             if (Data.currentStage == flowerStages.Length - 1) // flower is growen
                 break;
 		}

@@ -290,7 +290,7 @@ public class WorldState : MonoBehaviour {
 			if (hasItem (ItemType.DDT)) //money penalty
 				spent += 5000;
 		} else if (e == eventType.infestation) {
-			if (!hasItem (ItemType.DDT) || !hasItem (ItemType.EnviroPesticide)) {
+			if (!hasItem (ItemType.DDT) && !hasItem (ItemType.EnviroPesticide)) {
 				//money penalty
 				spent += 1000;
 			}
