@@ -6,18 +6,13 @@ using Xunit;
 public class FaultTests : Game {
 	[Fact]
 	public void TheWarningOfTheNextEventReachesThePhone () {
-		StringWriter console = new StringWriter ();
-		TextWriter old = Console.Out;
-		Console.SetOut (console);
-		try {
+		string output = console (() => {
 			// The warning comes timeBetweenEvents - 1 seconds after scheduling: here at once.
 			find<EventManager> ().timeBetweenEvents = 1;
 			fire (eventType.sunshine);
 			run ("wait 0.2");
-		} finally {
-			Console.SetOut (old);
-		}
-		Assert.Contains ("notification: ", console.ToString ());
+		});
+		Assert.Contains ("notification: ", output);
 	}
 
 	[Fact]

@@ -52,6 +52,19 @@ public class Game : IDisposable {
 		run ("press Open-Store", "press " + flower, "tap " + x + " -3.5");
 	}
 
+	// What the game writes to the console (its log, sounds and notifications) while it plays.
+	protected static string console (Action play) {
+		StringWriter output = new StringWriter ();
+		TextWriter old = Console.Out;
+		Console.SetOut (output);
+		try {
+			play ();
+		} finally {
+			Console.SetOut (old);
+		}
+		return output.ToString ();
+	}
+
 	protected static T find<T> () where T : Component {
 		foreach (GameObject go in Engine.Scene) {
 			if (go.GetComponent<T> () != null) return go.GetComponent<T> ();
