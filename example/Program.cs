@@ -101,17 +101,18 @@ public class Host {
 	}
 
 	static bool shown (GameObject go) {
-		for (Transform t = go.transform; t != null; t = t.parent) {
-			CanvasGroup g = t.GetComponent<CanvasGroup> ();
-			if (g != null && g.alpha == 0f) return false;
-		}
-		return true;
+		return groups (go, g => g.alpha > 0f);
 	}
 
 	static bool interactable (GameObject go) {
+		return groups (go, g => g.interactable);
+	}
+
+	// True when each canvas group from the object up to the top holds.
+	static bool groups (GameObject go, Predicate<CanvasGroup> holds) {
 		for (Transform t = go.transform; t != null; t = t.parent) {
 			CanvasGroup g = t.GetComponent<CanvasGroup> ();
-			if (g != null && !g.interactable) return false;
+			if (g != null && !holds (g)) return false;
 		}
 		return true;
 	}
