@@ -183,6 +183,10 @@ public class WorldState : MonoBehaviour {
 		EventManager.onGameEvent += eventAffectWorldState;
 	}
 
+	void OnDisable () {
+		EventManager.onGameEvent -= eventAffectWorldState;
+	}
+
 	// used by placement to actually add flower to garden
 	public void addFlower (int flowerID) {
 		// This relies on the type and cost stored by Purchase, so it must only run after a flower

@@ -23,9 +23,7 @@ public class Game : IDisposable {
 		Directory.Delete (folder, true);
 	}
 
-	// WorldState never unsubscribes from the events, so its handler is taken off here.
 	void close () {
-		EventManager.onGameEvent -= WorldState.Instance.eventAffectWorldState;
 		Engine.Reset ();
 	}
 

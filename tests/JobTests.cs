@@ -165,6 +165,9 @@ public class JobTests : Game {
 		Assert.Contains ("sprite Daisy(Clone): daisy-0 at 8 0.7\n", screen);
 		run ("press Open-Store", "press Daisy");
 		Assert.DoesNotContain ("marker at 8 -3.5", show ());
+		// Only the resumed garden answers an event.
+		fire (eventType.goodSoil);
+		Assert.Contains ("daisy-1 at 8 0.7", show ());
 		File.WriteAllText (Path.Combine (folder, "MySavedGame.game"), "{ not json");
 		restart ();
 		screen = show ();
