@@ -19,16 +19,12 @@ public class Game : IDisposable {
 	}
 
 	public void Dispose () {
-		close ();
+		Engine.Reset ();
 		Directory.Delete (folder, true);
 	}
 
-	void close () {
-		Engine.Reset ();
-	}
-
 	protected void restart () {
-		close ();
+		Engine.Reset ();
 		host = new Host (folder);
 	}
 
