@@ -46,7 +46,7 @@ public class FlowerInfoPopup : MonoBehaviour
         if (flower && canvasGroup.alpha == 1.0f)
         {
             sellForText.text = flower.ResaleValue.ToString();
-            growthsStage.text = "GROWTH STAGE " + (int)(flower.Stage+1);
+            growthsStage.text = "GROWTH STAGE " + (flower.Stage+1);
 
             double stillToGrowSeconds = 0;
             string days = string.Empty;

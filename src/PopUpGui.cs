@@ -40,11 +40,11 @@ public class PopUpGui : MonoBehaviour {
         newPanel.transform.localScale = new Vector3 (1,1,1);
         newPanel.GetComponent<RectTransform>().anchoredPosition = new Vector3 (0,0,0);
 
-        ( (Button) newPanel.transform.FindChild("Dismiss-Button").GetComponent<Button>()).onClick.AddListener(() => {closePopUp();});
+        newPanel.transform.FindChild("Dismiss-Button").GetComponent<Button>().onClick.AddListener(() => {closePopUp();});
 
         // get a handle to the text for changing in event, we call it from Text-Panel
         // Text-Panel is the child of the Event-Msg-Popup, and holds the text components
-        Text x = ( (Text) newPanel.transform.FindChild("Text-Panel").FindChild("EventMsgPopup").GetComponent<Text>());
+        Text x = newPanel.transform.FindChild("Text-Panel").FindChild("EventMsgPopup").GetComponent<Text>();
 		// The outcome defaults to positive, so good events and an illegalPesticide check without
 		// DDT show posResultMsg.
 		bool posResult = true;
