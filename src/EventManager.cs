@@ -157,11 +157,7 @@ public class EventManager : MonoBehaviour {
 		// seconds from now.
 		double earlyWarningTime = timeBetweenEvents - 1; // seconds earlier for warning
 
-        DateTime now = DateTime.Now;
-        now = now.AddSeconds(timeBetweenEvents);
-
-
-		nextEventTime = now;
+		nextEventTime = DateTime.Now.AddSeconds(timeBetweenEvents);
 		
 		string warning = getWarningMessage(newEvent);
 		// getWarningMessage returns null for eventType.none, and no notification is scheduled

@@ -102,8 +102,7 @@ public class Flower : MonoBehaviour {
 	public void Load(FlowerData fdata)
 	{
 		Data = fdata;
-		DateTime startTime = data.stageStartTime;
-		double secondsSpentInStage = (DateTime.UtcNow - startTime).TotalSeconds;
+		double secondsSpentInStage = (DateTime.UtcNow - data.stageStartTime).TotalSeconds;
 		// This replays growth while away: each passed stage's time is subtracted, and the loop
 		// stops at the last stage. Stage++ resets stageStartTime to now, so time left over inside
 		// the current stage is not carried over.
@@ -133,7 +132,7 @@ public class Flower : MonoBehaviour {
         if(Input.GetMouseButtonDown(0)){ // received a mouse press
             // A press only counts as a tap while the flower is interactable. Horizontal camera
             // drag cancels it.
-            handlingTouch = true && Interactable;
+            handlingTouch = Interactable;
         }
         if(Mathf.Abs(Input.GetAxis("Mouse X"))>.2){ // the camera translated but it was still a mouse press
             handlingTouch = false;
@@ -158,7 +157,7 @@ public class Flower : MonoBehaviour {
             UnityEngine.Touch t = Input.touches[0];
             if (t.phase == TouchPhase.Began)
             {
-                handlingTouch = true  && Interactable;
+                handlingTouch = Interactable;
             }
             else if (t.phase ==  TouchPhase.Moved)
             {

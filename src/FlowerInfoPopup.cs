@@ -70,10 +70,9 @@ public class FlowerInfoPopup : MonoBehaviour
                 readyInText.text = "READY IN ";
             }
             
-            DateTime timeNow = DateTime.UtcNow;
             // Time already spent in the current stage is subtracted, since its full length was
             // counted in the sum above.
-            stillToGrowSeconds -= (timeNow - flower.Data.stageStartTime).TotalSeconds;
+            stillToGrowSeconds -= (DateTime.UtcNow - flower.Data.stageStartTime).TotalSeconds;
 
             if (stillToGrowSeconds < 0)
             {

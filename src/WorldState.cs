@@ -124,9 +124,7 @@ public class WorldState : MonoBehaviour {
 	public int getCash () {
 		// Spent can go negative through contest wins, sales and refunds, which raises cash above
 		// the step count. For example, 1200 steps with 300 spent gives 900.
-		int cash = stepCount - spent;
-
-		return cash;
+		return stepCount - spent;
 	}
 
 	private void updateSteps () {
@@ -619,8 +617,7 @@ public class WorldState : MonoBehaviour {
 
 	public void sellFlower (Flower fb) {
 		// The resale value is negated so that updateMoney lowers spent and raises cash.
-		int val = (fb.ResaleValue) * -1;
-		updateMoney (val);
+		updateMoney (-fb.ResaleValue);
 		deleteFlower (fb);
 	}
 
