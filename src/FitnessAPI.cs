@@ -33,7 +33,7 @@ public class FitnessAPI : MonoBehaviour {
     /// Seconds since the Unix epoch in UTC, with a fraction, in the same unit getSteps expects.
     /// </summary>
     public static double getTimeStampNow() {
-        DateTime theTime = new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-        return (DateTime.UtcNow - theTime).TotalSeconds;;
+        DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+        return (DateTime.UtcNow - epoch).TotalSeconds;
     }
 }

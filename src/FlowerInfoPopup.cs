@@ -49,7 +49,7 @@ public class FlowerInfoPopup : MonoBehaviour
             growthsStage.text = "GROWTH STAGE " + (flower.Stage+1);
 
             double stillToGrowSeconds = 0;
-            string days = string.Empty;
+            string timeLeftText = string.Empty;
             // The last three stages are treated as post-ready, so the countdown becomes the time
             // left until the final stage. For example, with 6 stages and stage 3, stage times 3..4
             // are summed for "DEAD IN".
@@ -82,22 +82,22 @@ public class FlowerInfoPopup : MonoBehaviour
             // The cast drops fractions, and the label shows only the largest nonzero unit, as in
             // EventManager.
             TimeSpan timeleft = new TimeSpan(0, 0, (int)stillToGrowSeconds);
-            days = timeleft.Seconds + " SEC";
+            timeLeftText = timeleft.Seconds + " SEC";
             
             if (timeleft.Minutes != 0)
             {
-                days = timeleft.Minutes + " MIN";
+                timeLeftText = timeleft.Minutes + " MIN";
             }
             if (timeleft.Hours != 0)
             {
-                days = timeleft.Hours + " HOURS";
+                timeLeftText = timeleft.Hours + " HOURS";
             }
             if (timeleft.Days != 0)
             {
-                days = timeleft.Days + " DAYS";
+                timeLeftText = timeleft.Days + " DAYS";
             }
             
-            readyInText.text += days;
+            readyInText.text += timeLeftText;
             
         }
     }

@@ -44,7 +44,7 @@ public class PopUpGui : MonoBehaviour {
 
         // get a handle to the text for changing in event, we call it from Text-Panel
         // Text-Panel is the child of the Event-Msg-Popup, and holds the text components
-        Text x = newPanel.transform.FindChild("Text-Panel").FindChild("EventMsgPopup").GetComponent<Text>();
+        Text messageText = newPanel.transform.FindChild("Text-Panel").FindChild("EventMsgPopup").GetComponent<Text>();
 		// The outcome defaults to positive, so good events and an illegalPesticide check without
 		// DDT show posResultMsg.
 		bool posResult = true;
@@ -114,9 +114,9 @@ public class PopUpGui : MonoBehaviour {
         	if (posResult) {
 				// The cast assumes eventType values match the message indexes set in setMessages,
 				// springShower = 0 through solarFlare = 10.
-				x.text = messages[(int) triggeredEvent].posResultMsg;
+				messageText.text = messages[(int) triggeredEvent].posResultMsg;
 			} else {
-				x.text = messages[(int) triggeredEvent].negResultMsg;
+				messageText.text = messages[(int) triggeredEvent].negResultMsg;
 			}
 		}
 
